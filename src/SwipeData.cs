@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public struct SwipeData
+{
+    public SwipeDirection Direction;
+}
+
+public enum SwipeDirection
+{
+    Up,
+    Down,
+    Left,
+    Right
+}
