@@ -29,6 +29,10 @@ namespace Play
                 case "Home":
                     return Home;
             }
+            if (name.StartsWith("Scene ") && int.TryParse(name.Substring(6), out int level) && level >= 1 && level <= 50)
+            {
+                return () => Mode1(level);
+            }
             return null;
         }
 
@@ -84,6 +88,71 @@ namespace Play
             T state = go.AddComponent<T>();
             Set(state, "sprite_On", Art(name.ToLowerInvariant() + "_on"));
             Set(state, "sprite_Off", Art(name.ToLowerInvariant() + "_off"));
+        }
+        static Image Img(string name, Transform parent, string sprite = null)
+        {
+            Image image = Add<Image>(name, parent);
+            image.sprite = sprite == null ? null : Art(sprite);
+            return image;
+        }
+
+        static GameObject Hidden(GameObject go)
+        {
+            go.SetActive(false);
+            return go;
+        }
+
+        static GameObject Popup(string name, Transform parent)
+        {
+            GameObject panel = Obj(name, parent);
+            panel.AddComponent<anim_Popup>();
+            return Hidden(panel);
+        }
+
+        /// <summary>The bar, hidden until the round starts, full; its first child is the fill.</summary>
+        static Slider Bar(Transform parent, Rect rect = default)
+        {
+            Slider slider = Add<Slider>("slider", parent);
+            slider.value = 1;
+            Img("Fill", slider.transform).screenRect = rect;
+            Hidden(slider.gameObject);
+            return slider;
+        }
+
+        static Image[] Stars(Transform parent)
+        {
+            return new[] { Img("star1", parent, "star_grey"), Img("star2", parent, "star_grey"), Img("star3", parent, "star_grey") };
+        }
+
+        /// <summary>The level picker, hidden, with its two pages.</summary>
+        static GameObject LevelPanel(Transform parent, out Transform page1, out Transform page2)
+        {
+            GameObject panel = Obj("levelPanel", parent);
+            page1 = Obj("setPanel_1", panel.transform).transform;
+            page2 = Obj("setPanel_2", panel.transform).transform;
+            return Hidden(panel);
+        }
+
+        /// <summary>The prefab of one level's button in the picker.</summary>
+        static GameObject Holder<T>() where T : MonoBehaviour, new()
+        {
+            GameObject go = Obj("holder", null);
+            T holder = go.AddComponent<T>();
+            Set(holder, "levelIDText", Add<Text>("levelIDText", go.transform));
+            Set(holder, "unlocked", Obj("unlocked", go.transform));
+            Set(holder, "locked", Obj("locked", go.transform));
+            Set(holder, "star", Stars(go.transform));
+            Set(holder, "border", Img("border", go.transform));
+            Set(holder, "currentLevel", Art("current_level"));
+            Set(holder, "otherLevel", Art("other_level"));
+            return Engine.Asset(go);
+        }
+
+        static GameObject Particle(string name, Transform parent, bool playOnAwake)
+        {
+            GameObject go = Obj(name, parent);
+            go.AddComponent<ParticleSystem>().playOnAwake = playOnAwake;
+            return go;
         }
         #endregion
 

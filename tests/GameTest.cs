@@ -1,4 +1,4 @@
-using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Play;
@@ -16,19 +16,21 @@ namespace Tests
     /// </summary>
     public abstract class GameTest
     {
+        /// <summary>The game's static fields as they were before any test ran.</summary>
+        static readonly List<(FieldInfo, object)> firstValues = typeof(GameSettings).Assembly.GetTypes()
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly && !f.FieldType.ContainsGenericParameters)
+            .Select(f => (f, f.GetValue(null))).ToList();
+
         protected GameTest() : this(null)
         {
         }
 
         protected GameTest(string prefsFile)
         {
-            foreach (Type type in typeof(GameSettings).Assembly.GetTypes())
+            foreach ((FieldInfo field, object value) in firstValues)
             {
-                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral))
-                {
-                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                }
-                type.TypeInitializer?.Invoke(null, null);
+                field.SetValue(null, value);
             }
             Engine.echo = false;
             Scenes.Start("Home", prefsFile);
