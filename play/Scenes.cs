@@ -28,6 +28,8 @@ namespace Play
             {
                 case "Home":
                     return Home;
+                case "M2_Level":
+                    return Mode2;
             }
             if (name.StartsWith("Scene ") && int.TryParse(name.Substring(6), out int level) && level >= 1 && level <= 50)
             {

@@ -9,8 +9,15 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name = "";
+        string _name = "";
         internal bool destroyed;
+
+        /// <summary>A component's name is its object's.</summary>
+        public string name
+        {
+            get { return this is Component c && c.gameObject != null ? c.gameObject.name : _name; }
+            set { _name = value; }
+        }
 
         static bool IsNull(Object o)
         {
@@ -97,7 +104,7 @@ namespace UnityEngine
         {
             this.name = name;
             Engine.objects.Add(this);
-            transform = new Transform { gameObject = this, name = name };
+            transform = new Transform { gameObject = this };
             components.Add(transform);
         }
 
@@ -115,7 +122,6 @@ namespace UnityEngine
         {
             T c = new T();
             c.gameObject = this;
-            c.name = name;
             components.Add(c);
             if (!Engine.building && !asset && activeInHierarchy) Engine.Activate(c);
             return c;
