@@ -30,6 +30,10 @@ namespace Play
                     return Home;
                 case "M2_Level":
                     return Mode2;
+                case "M3_Level":
+                    return Mode3;
+                case "Paint":
+                    return Paint;
             }
             if (name.StartsWith("Scene ") && int.TryParse(name.Substring(6), out int level) && level >= 1 && level <= 50)
             {

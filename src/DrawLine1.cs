@@ -19,7 +19,8 @@ public class DrawLine1 : MonoBehaviour
     public int size = 3;
     void Start()
     {
-        
+        m_tex = m_obj.GetComponent<MeshRenderer>().material.mainTexture as Texture2D;
+        m_textureColorsStart = m_tex.GetPixels();
     }
 
     /// <summary>
@@ -28,8 +29,7 @@ public class DrawLine1 : MonoBehaviour
     /// </summary>
     void OnDisable()
     {
-        // m_textureColorsStart and m_tex are never assigned in this class, so this needs them set
-        // before disable.
+        // m_textureColorsStart and m_tex are set in Start, so this needs Start to have run.
         for (int i = 0; i < m_textureColorsStart.Length; i++)
         {
             m_textureColorsStart[i] = Color.white;
