@@ -20,7 +20,7 @@ namespace Tests
         }
 
         /// <summary>Drags the hose's target to a point of the z = 0 plane, where the front face's blots are.</summary>
-        public static void Aim(float x, float y)
+        static void Aim(float x, float y)
         {
             Vector3 target = Object.FindObjectOfType<HoseControl>().target.position;
             Run("move " + (Input.mousePosition.x + (x - target.x) * 50) + " " + (Input.mousePosition.y + (y - target.y) * 35));
