@@ -25,7 +25,6 @@ namespace UnityEngine
             float t = along - (float)Math.Sqrt(radius * radius - d2);
             if (t < 0) t = along + (float)Math.Sqrt(radius * radius - d2);
             hit.distance = t;
-            hit.point = ray.origin + ray.direction * t;
             return t >= 0;
         }
     }
@@ -43,7 +42,6 @@ namespace UnityEngine
             Vector3 p = ray.origin + ray.direction * t;
             Vector3 local = Vector3.Unscale(Quaternion.Inverse(transform.rotation) * (p - transform.position), transform.scale);
             hit.distance = t;
-            hit.point = p;
             hit.textureCoord = new Vector2(local.x + 0.5f, local.y + 0.5f);
             return t >= 0 && Math.Abs(local.x) <= 0.5f && Math.Abs(local.y) <= 0.5f;
         }

@@ -329,14 +329,8 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
         public Vector2 textureCoord;
-
-        public Transform transform
-        {
-            get { return collider.transform; }
-        }
     }
 
     public static class Mathf
