@@ -40,7 +40,7 @@ namespace UnityEngine
             if (Math.Abs(den) < 1e-6f) return false;
             float t = Vector3.Dot(transform.position - ray.origin, n) / den;
             Vector3 p = ray.origin + ray.direction * t;
-            Vector3 local = Vector3.Unscale(Quaternion.Inverse(transform.rotation) * (p - transform.position), transform.scale);
+            Vector3 local = Vector3.Unscale(Quaternion.Inverse(transform.rotation) * (p - transform.position), transform.lossyScale);
             hit.distance = t;
             hit.textureCoord = new Vector2(local.x + 0.5f, local.y + 0.5f);
             return t >= 0 && Math.Abs(local.x) <= 0.5f && Math.Abs(local.y) <= 0.5f;

@@ -287,7 +287,7 @@ namespace UnityEngine
             }
         }
 
-        Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); }
         }
@@ -313,11 +313,6 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-        }
-
-        internal Vector3 scale
-        {
-            get { return lossyScale; }
         }
 
         public void LookAt(Transform target)
