@@ -15,6 +15,11 @@ public class ColorControl : MonoBehaviour
         Color = color;
     }
 
+    void OnDestroy()
+    {
+        SwipeDetector.OnSwipe -= SwipeDetector_OnSwipe;
+    }
+
     /// <summary>
     /// 滑动检测
     /// </summary>

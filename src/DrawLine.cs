@@ -105,6 +105,7 @@ public class DrawLine : MonoBehaviour
     /// </summary>
     void CheckPercent(RenderTexture rt)
     {
+            RenderTexture previous = RenderTexture.active;
             RenderTexture.active = rt;
             Texture2D dest = new Texture2D(rt.width, rt.height, TextureFormat.RGBA32, false);
             dest.ReadPixels(new Rect(0, 0, rt.width, rt.height), 0, 0);
@@ -120,5 +121,7 @@ public class DrawLine : MonoBehaviour
             // The count is divided by the start texture's pixel count, not the render texture's,
             // so the two sizes must match for a true percentage.
             Debug.Log(prePixel/m_textureColorsStart.Length*100+"%");
+            RenderTexture.active = previous;
+            Destroy(dest);
     }
 }

@@ -102,6 +102,7 @@ public class DrawLine1 : MonoBehaviour
     void CheckPercent(RenderTexture rt)
     {
         // ReadPixels copies from whichever render texture is active, so this must be set first.
+        RenderTexture previous = RenderTexture.active;
         RenderTexture.active = rt;
         Texture2D dest = new Texture2D(rt.width, rt.height, TextureFormat.RGBA32, false);
         dest.ReadPixels(new Rect(0, 0, rt.width, rt.height), 0, 0);
@@ -118,5 +119,7 @@ public class DrawLine1 : MonoBehaviour
         }
         // 300 white pixels out of 1000 prints 30%.
         Debug.Log(prePixel/ss.Length*100+"%");
+        RenderTexture.active = previous;
+        Destroy(dest);
     }
 }

@@ -62,9 +62,10 @@ public class EventCenter : MonoBehaviour
         //Failure Control
         if (slider.value <= 0)
         {
-            // Failure starts only once. Setting FailurePanel blocks later frames, and SubMenu
-            // blocks it while leaving the level.
-            if (GameSettings.instance.escapeType != EscapeType.FailurePanel && GameSettings.instance.escapeType != EscapeType.SubMenu)
+            // Failure starts only once: the shown failure panel blocks later frames, also while the
+            // ad, the settings or the level picker is open from it, and SubMenu blocks it while
+            // leaving the level.
+            if (GameSettings.instance.escapeType != EscapeType.FailurePanel && GameSettings.instance.escapeType != EscapeType.SubMenu && !gameFailure.activeSelf)
             {
                 M1_GameManager.instance.StartCoroutine("Failure");
                 GameSettings.instance.escapeType = EscapeType.FailurePanel;

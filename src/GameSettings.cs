@@ -24,9 +24,9 @@ public class GameSettings : MonoBehaviour
         }
         else if (instance != this)
         {
-            // Only the duplicate component is removed. Its GameObject still reaches
-            // DontDestroyOnLoad below.
-            Destroy(this);
+            // The duplicate's whole GameObject goes, before it keeps itself or restarts the music.
+            Destroy(gameObject);
+            return;
         }
         DontDestroyOnLoad(gameObject);
         //initialize the saved player settings:

@@ -261,6 +261,8 @@ public class M2_GameManager : MonoBehaviour
             mainCamera.localPosition += deltaPos;
             yield return null;
         }
+        mainCamera.localPosition -= deltaPos;
+        deltaPos = Vector3.zero;
         yield return new WaitForSeconds(1.5f);
         ShowFailure();
     }

@@ -103,6 +103,7 @@ public class M3_GameManager : MonoBehaviour
         // camera flight.
         mainCamera = Camera.main.transform;
         hose = FindObjectOfType<HoseControl>().transform;
+        houseTra = HouseScript.instance.transform;
     }
 
     // Update is called once per frame
@@ -265,6 +266,8 @@ public class M3_GameManager : MonoBehaviour
             mainCamera.localPosition += deltaPos;
             yield return null;
         };
+        mainCamera.localPosition -= deltaPos;
+        deltaPos = Vector3.zero;
 
         yield return new WaitForSeconds(1.5f);
         ShowFailure();
@@ -317,7 +320,7 @@ public class M3_GameManager : MonoBehaviour
             completedPanel.SetActive(true);
 
             // Unlocks the next level only when the current one is the furthest reached.
-            if (PlayerPrefs.GetInt("M2_Level", 1) <= M2_GameManager.initLevel)
+            if (PlayerPrefs.GetInt("M2_Level", 1) <= initLevel)
             {
                 PlayerPrefs.SetInt("M2_Level", PlayerPrefs.GetInt("M2_Level", 1) + 1);
             }
@@ -541,7 +544,7 @@ public class M3_GameManager : MonoBehaviour
 
         // Moves to the next level only when it is the furthest unlocked; otherwise it goes back to
         // the stored progress.
-        if (level <= M2_GameManager.initLevel)
+        if (level <= initLevel)
         {
             level++;
             initLevel = level;
@@ -549,7 +552,7 @@ public class M3_GameManager : MonoBehaviour
         }
         else
         {
-            M2_GameManager.initLevel = PlayerPrefs.GetInt("M2_Level", 1);
+            initLevel = PlayerPrefs.GetInt("M2_Level", 1);
         }
 
         SceneManager.LoadScene("M3_Level");

@@ -39,9 +39,8 @@ public class anim_Popup : MonoBehaviour
 		if(down == true)
 		{
 			transform.localScale = Vector3.MoveTowards(tr.localScale, goScale * 1f, Time.deltaTime * goScale.x * 2.5f);
-			// Stops only when the scale is exactly one, so a panel with another base scale never
-			// clears down.
-			if(transform.localScale == Vector3.one)
+			// Stops once the scale is back at the panel's own base scale.
+			if(transform.localScale == goScale)
 			{
 				down = false;
 			}

@@ -83,8 +83,9 @@ namespace Tests
             Run("swipe right", "swipe right", "swipe left", "swipe right", "swipe left", "wait 0.1");
             Assert.True(Shown("gameFailure"));
             Assert.False(Find<Move>().enabled);
-            Run("click EventCenter.Revive", "wait 0.1");
+            Run("click EventCenter.SettingsPressed", "click EventCenter.SettingsPanelBack", "wait 0.3", "click EventCenter.Revive", "wait 0.1");
             Assert.Equal(1, Count("callPay(ad_watch"));
+            Assert.Equal(1, Count("showPauseAd"));
             Assert.True(Shown("gameFailure"));
             Assert.Equal(EscapeType.FailurePanel, GameSettings.instance.escapeType);
             AndroidJavaObject.RewardNextAd();
@@ -132,9 +133,11 @@ namespace Tests
             Run("click EventCenter.SettingsPanelBack", "wait 0.2");
             Assert.False(Shown("settingsMenu"));
             Assert.Equal(EscapeType.Gaming, GameSettings.instance.escapeType);
-            Run("click EventCenter.Home", "wait 0.2");
+            Run("click EventCenter.Home", "wait 0.3");
             Assert.Equal("Home", SceneManager.GetActiveScene().name);
             Assert.Equal(EscapeType.Home, GameSettings.instance.escapeType);
+            Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "GameSettings");
+            Assert.Equal(2, Count("Bg plays bgm"));
         }
 
         [Fact]
