@@ -189,13 +189,11 @@ public class ColorControl : MonoBehaviour
     {
         var main = color.main;
 
-        int temp = 0;
+        int startSpeed = 0;
         main.startSpeed = 0;
         while (main.startSpeed.constant < 40)
         {
-            int s = temp;
-            temp = ++s;
-            main.startSpeed = temp;
+            main.startSpeed = ++startSpeed;
             yield return new WaitForSeconds(0.02f);
         }
     }

@@ -120,7 +120,7 @@ public class HoseControl : MonoBehaviour
         {
             // This is the movement since the previous frame, because mousePos is reset below every
             // frame of the drag.
-            this.direction = ((Vector3)Input.mousePosition - this.mousePos);
+            this.direction = Input.mousePosition - this.mousePos;
 
 
             // Vertical pixels count more than horizontal ones. A drag of 100 px right and 70 px up
@@ -224,13 +224,11 @@ public class HoseControl : MonoBehaviour
     IEnumerator InsWater()
     {
         var main = water.main;
-        int temp = 0;
+        int startSpeed = 0;
         main.startSpeed = 0;
         while (main.startSpeed.constant < 40)
         {
-            int s = temp;
-            temp = s + 1;
-            main.startSpeed = temp;
+            main.startSpeed = ++startSpeed;
             yield return new WaitForSeconds(0.02f);
         }
         yield break;

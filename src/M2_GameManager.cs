@@ -177,13 +177,11 @@ public class M2_GameManager : MonoBehaviour
     {
         HoseControl.WaterEmit(true);
         var main = waterParticle.main;
-        int temp = 0;
+        int startSpeed = 0;
         main.startSpeed = 0;
         while (main.startSpeed.constant < 40)
         {
-            int s = temp;
-            temp = s + 1;
-            main.startSpeed = temp;
+            main.startSpeed = ++startSpeed;
             yield return new WaitForSeconds(0.02f);
         }
         yield break;
@@ -387,8 +385,7 @@ public class M2_GameManager : MonoBehaviour
         else
         {
             //女牛版本：当关的房子固定（通过HouseID这个参数改变关卡房子）
-            int tempHouseID = lvldata.HouseID;
-            house = houseAsset.houseAsset[tempHouseID - 1];
+            house = houseAsset.houseAsset[lvldata.HouseID - 1];
             BlotSpawn.blotNumFixedOfLevel = 20;
         }
         // Overrides the field default for every level.

@@ -181,13 +181,13 @@ public class M3_GameManager : MonoBehaviour
     {
         HoseControl.WaterEmit(true);
         var main = waterParticle.main;
-        var temp = 0;
+        var startSpeed = 0;
 
         main.startSpeed = 0;
         // Speed rises by 1 every 0.02 s, reaching 40 after about 0.8 seconds.
         while (main.startSpeed.constant < 40)
         {
-            main.startSpeed = ++temp; //喷射速度提升
+            main.startSpeed = ++startSpeed; //喷射速度提升
             yield return new WaitForSeconds(0.02f);
         }
     }

@@ -38,7 +38,7 @@ public class anim_Popup : MonoBehaviour
 
 		if(down == true)
 		{
-			transform.localScale = Vector3.MoveTowards(tr.localScale, goScale * 1f, Time.deltaTime * goScale.x * 2.5f);
+			transform.localScale = Vector3.MoveTowards(tr.localScale, goScale, Time.deltaTime * goScale.x * 2.5f);
 			// Stops once the scale is back at the panel's own base scale.
 			if(transform.localScale == goScale)
 			{
