@@ -31,7 +31,7 @@ public class Com_Audio : MonoBehaviour
     public static AudioClip AC_Congratulation;
     public static AudioClip AC_Failure;
     public static AudioClip AC_SwitchFace;
-    public static AudioClip AC_Eletcricity;
+    public static AudioClip AC_Electricity;
     public static AudioClip AC_Boom;
     public static AudioClip AC_Water;
     public static AudioClip AC_Clean;
@@ -76,7 +76,7 @@ public class Com_Audio : MonoBehaviour
         AC_Clean = ac_clean_;
         AC_Congratulation = ac_congratulation_;
         AC_SwitchFace = ac_switchFace_;
-        AC_Eletcricity = ac_electricity_;
+        AC_Electricity = ac_electricity_;
         AC_Boom = ac_boom_;
         AC_Water = ac_water_;
         AC_Button = ac_button_;

@@ -108,17 +108,17 @@ public class DrawLine1 : MonoBehaviour
         dest.ReadPixels(new Rect(0, 0, rt.width, rt.height), 0, 0);
         dest.Apply();
         float prePixel = 0;
-        Color[] ss = dest.GetPixels();
-        for (int i = 0; i < ss.Length; i++)
+        Color[] pixels = dest.GetPixels();
+        for (int i = 0; i < pixels.Length; i++)
         {
             // Exact colour equality, so any slightly blended pixel counts as painted.
-            if(ss[i] == Color.white)
+            if(pixels[i] == Color.white)
             {
                 prePixel++;
             }
         }
         // 300 white pixels out of 1000 prints 30%.
-        Debug.Log(prePixel/ss.Length*100+"%");
+        Debug.Log(prePixel/pixels.Length*100+"%");
         RenderTexture.active = previous;
         Destroy(dest);
     }

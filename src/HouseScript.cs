@@ -25,9 +25,9 @@ public class HouseScript : MonoBehaviour
         {
             if (value < 5 && value > 0)
             {
-                // Started before currentFace is assigned. This works because RatateFace waits 1 s
+                // Started before currentFace is assigned. This works because RotateFace waits 1 s
                 // before it reads currentFace.
-                StartCoroutine(RatateFace());
+                StartCoroutine(RotateFace());
             }
             else if (value >= 5)
             {
@@ -98,7 +98,7 @@ public class HouseScript : MonoBehaviour
     /// Eases the parent toward the face angle for about 2 s, or until the round stops. Faces 1 and
     /// 5+ exit at once. Lerp never lands exactly, which is why ReviveTurnFace snaps.
     /// </summary>
-    IEnumerator RatateFace()
+    IEnumerator RotateFace()
     {
         yield return new WaitForSeconds(1);
         float time = 0.0f;

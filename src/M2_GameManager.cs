@@ -269,7 +269,7 @@ public class M2_GameManager : MonoBehaviour
     {
         var electricityBox = GameObject.FindGameObjectWithTag("ElectricityBox").transform;
         Instantiate(electricityParticle, electricityBox);
-        Com_Audio.AudShot.PlayOneShot(Com_Audio.AC_Eletcricity);
+        Com_Audio.AudShot.PlayOneShot(Com_Audio.AC_Electricity);
         yield return new WaitForSeconds(1.5f);
         Instantiate(explosionParticle, electricityBox);
         if (GameSettings.bl_SetVib)
@@ -332,12 +332,12 @@ public class M2_GameManager : MonoBehaviour
             var mainCameraTra = Camera.main.transform;
             mainCameraTra.position = Vector3.Lerp(mainCameraTra.position, new Vector3(0, 22, -27), Time.deltaTime);
             mainCameraTra.rotation = Quaternion.Lerp(mainCameraTra.rotation, Quaternion.Euler(25, 0, 0), Time.deltaTime);
-            float temp = Mathf.Lerp(plane.eulerAngles.y, angle, 0.02f);
-            if (temp > 360)
+            float eulerAngleY = Mathf.Lerp(plane.eulerAngles.y, angle, 0.02f);
+            if (eulerAngleY > 360)
             {
                 angle = 315;
             }
-            plane.transform.rotation = Quaternion.Euler(0, temp, 0);
+            plane.transform.rotation = Quaternion.Euler(0, eulerAngleY, 0);
         }
     }
 

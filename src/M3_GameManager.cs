@@ -277,7 +277,7 @@ public class M3_GameManager : MonoBehaviour
     {
         Transform electricityBox = GameObject.FindGameObjectWithTag("ElectricityBox").transform;
         Instantiate<ParticleSystem>(electricityParticle, electricityBox);
-        Com_Audio.AudShot.PlayOneShot(Com_Audio.AC_Eletcricity);
+        Com_Audio.AudShot.PlayOneShot(Com_Audio.AC_Electricity);
         yield return new WaitForSeconds(1.5f);
         Instantiate(explosionParticle, electricityBox);
         if (GameSettings.bl_SetVib)
@@ -472,7 +472,7 @@ public class M3_GameManager : MonoBehaviour
         Com_Audio.AudShot.PlayOneShot(Com_Audio.AC_Button);
         GameSettings.instance.temp = GameSettings.instance.escapeType;
         GameSettings.instance.escapeType = EscapeType.LevelSelect;
-        var star_level = PlayerPrefs.GetInt("M2_Level", 1);
+        var currentLevel = PlayerPrefs.GetInt("M2_Level", 1);
         if (setPanel_1 == null || setPanel_2 == null || setHolderPrefab == null)
         {
             return;
@@ -486,14 +486,14 @@ public class M3_GameManager : MonoBehaviour
             {
                 if (i < 26)
                 {
-                    var cpt = Instantiate(setHolderPrefab, setPanel_1);
-                    cpt.GetComponent<UILevelHolder_M2>().SetData(i,star_level);
+                    var setHolder = Instantiate(setHolderPrefab, setPanel_1);
+                    setHolder.GetComponent<UILevelHolder_M2>().SetData(i,currentLevel);
                     
                 }
                 else
                 {
-                    var cpt = Instantiate(setHolderPrefab, setPanel_2);
-                    cpt.GetComponent<UILevelHolder_M2>().SetData(i,star_level);
+                    var setHolder = Instantiate(setHolderPrefab, setPanel_2);
+                    setHolder.GetComponent<UILevelHolder_M2>().SetData(i,currentLevel);
                 }
             }
         }
