@@ -113,8 +113,8 @@ namespace Play
         static void Swipe(string direction)
         {
             Vector3 centre = new Vector3(540, 960, 0);
-            Vector3 way = direction == "up" ? Vector3.up : direction == "down" ? new Vector3(0, -1, 0)
-                : direction == "left" ? new Vector3(-1, 0, 0) : direction == "right" ? new Vector3(1, 0, 0) : throw new FormatException();
+            Vector3 way = direction == "up" ? Vector3.up : direction == "down" ? Vector3.down
+                : direction == "left" ? Vector3.left : direction == "right" ? Vector3.right : throw new FormatException();
             Input.mousePosition = centre;
             Input.mouseHeld = true;
             Frames(1);

@@ -307,12 +307,12 @@ public class EventCenter : MonoBehaviour
         M1_GameManager.instance.gameStarted = true;
         // Refills the meter to full, whitens the bar and re-enables the Player's Move and
         // SwipeLogger.
-        instance.colorAsset = 100f;
+        instance.colorAsset = fullAsset;
         instance.slider.value = 1;
         GameSettings.instance.escapeType = EscapeType.Gaming;
         GameObject.FindGameObjectWithTag("Player").GetComponent<Move>().enabled = true;
         GameObject.FindGameObjectWithTag("Player").GetComponent<SwipeLogger>().enabled = true;
-        slider.transform.GetChild(0).GetComponent<Image>().color = new Color(1, 1, 1, 1);
+        slider.transform.GetChild(0).GetComponent<Image>().color = Color.white;
         instance.gameFailure.SetActive(false);
     }
     #endregion

@@ -214,7 +214,7 @@ public class M2_GameManager : MonoBehaviour
         hose.GetComponent<HoseControl>().target.position = new Vector3(0, 0, 2);
 
         HoseControl.WaterEmit(false);
-        waterSlider.transform.GetChild(0).GetComponent<Image>().color = new Color(1, 1, 1);
+        waterSlider.transform.GetChild(0).GetComponent<Image>().color = Color.white;
         FindObjectOfType<ElectricityBox>().Touch = 3;
         HouseScript.instance.ReviveTurnFace();
     }

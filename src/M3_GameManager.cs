@@ -215,7 +215,7 @@ public class M3_GameManager : MonoBehaviour
         gaming = true;
         hose.GetComponent<HoseControl>().target.position = new Vector3(0, 0, 2);
         HoseControl.WaterEmit(false);
-        waterSlider.transform.GetChild(0).GetComponent<Image>().color = new Color(1, 1, 1, 1);
+        waterSlider.transform.GetChild(0).GetComponent<Image>().color = Color.white;
         // Resets the electricity box hit count so the revived run starts fresh.
         FindObjectOfType<ElectricityBox>().Touch = 3;
         

@@ -29,13 +29,13 @@ public class Move : MonoBehaviour
                 step = Vector3.up;
                 break;
             case SwipeDirection.Down:
-                step = new Vector3(0, -1, 0);
+                step = Vector3.down;
                 break;
             case SwipeDirection.Right:
-                step = new Vector3(1, 0, 0);
+                step = Vector3.right;
                 break;
             case SwipeDirection.Left:
-                step = new Vector3(-1, 0, 0);
+                step = Vector3.left;
                 break;
         }
         Vector3 next = transform.position + step;

@@ -61,6 +61,21 @@ namespace UnityEngine
             get { return new Vector3(0, 1, 0); }
         }
 
+        public static Vector3 down
+        {
+            get { return new Vector3(0, -1, 0); }
+        }
+
+        public static Vector3 left
+        {
+            get { return new Vector3(-1, 0, 0); }
+        }
+
+        public static Vector3 right
+        {
+            get { return new Vector3(1, 0, 0); }
+        }
+
         public float magnitude
         {
             get { return (float)Math.Sqrt(Dot(this, this)); }
