@@ -8,7 +8,7 @@ namespace Tests
     public class HomeTests : GameTest
     {
         [Fact]
-        public void H1_LaunchReadsTheSavedSettings()
+        public void LaunchReadsTheSavedSettings()
         {
             Assert.Equal(2, Count("Bg plays bgm"));
             string file = Path.GetTempFileName();
@@ -29,7 +29,7 @@ namespace Tests
         }
 
         [Fact]
-        public void H2_SettingsPanelOpensAndClosesByButtonOrEscape()
+        public void SettingsPanelOpensAndClosesByButtonOrEscape()
         {
             Run("click HomeSettings.SettingsPressed");
             Assert.True(Shown("settingsMenu"));
@@ -45,7 +45,7 @@ namespace Tests
         }
 
         [Fact]
-        public void H3_MusicSwitchFlipsActsAndIsSaved()
+        public void MusicSwitchFlipsActsAndIsSaved()
         {
             Run("click HomeSettings.SettingsPressed", "click MusicState.ClickBgm");
             Assert.Equal(1, Count("Bg pauses"));
@@ -58,7 +58,7 @@ namespace Tests
         }
 
         [Fact]
-        public void H4_SoundSwitchSilencesTheButtonsAndIsSaved()
+        public void SoundSwitchSilencesTheButtonsAndIsSaved()
         {
             Run("click HomeSettings.SettingsPressed", "click SoundState.ClickSounds", "click HomeSettings.BackPressed");
             Assert.Equal(1, Count("plays once button"));
@@ -71,7 +71,7 @@ namespace Tests
         }
 
         [Fact]
-        public void H5_VibrationSwitchStopsTheVibrationAndIsSaved()
+        public void VibrationSwitchStopsTheVibrationAndIsSaved()
         {
             Run("click HomeSettings.SettingsPressed", "click VibrateState.ClickVibrate");
             Assert.Equal(0, PlayerPrefs.GetInt("bl_SetVib", 1));
@@ -83,14 +83,14 @@ namespace Tests
         }
 
         [Fact]
-        public void H6_EscapeAtHomeAsksAndroidToExit()
+        public void EscapeAtHomeAsksAndroidToExit()
         {
             Run("key Escape");
             Assert.Equal(1, Count("[android] UnityPlayerActivity.callAndroid(exit_back)"));
         }
 
         [Fact]
-        public void H7_SoundAndVibrationPlayOncePerWindow()
+        public void SoundAndVibrationPlayOncePerWindow()
         {
             Com_Audio.Instance.Button();
             Assert.Equal(1, Count("AudShot plays once button"));
@@ -106,7 +106,7 @@ namespace Tests
         }
 
         [Fact]
-        public void H8_PanelPopsUp()
+        public void PanelPopsUp()
         {
             Run("click HomeSettings.SettingsPressed");
             Transform panel = Find<anim_Popup>().transform;

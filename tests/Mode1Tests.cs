@@ -34,7 +34,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M1a_EntryAtTheSavedLevelWithItsMenu()
+        public void EntryAtTheSavedLevelWithItsMenu()
         {
             PlayerPrefs.SetInt("M1_Level", 3);
             Run("click GameSettings.Mode1Btn");
@@ -46,7 +46,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M1b_SwipesMoveTheRollerOverTilesThatShowTheirTrailAndSpendPaint()
+        public void SwipesMoveTheRollerOverTilesThatShowTheirTrailAndSpendPaint()
         {
             PlayerPrefs.SetInt("M1_Level", 1);
             Run("click GameSettings.Mode1Btn", "click EventCenter.GameStart", "swipe right");
@@ -60,7 +60,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M1c_WinGivesStarsSavesThemUnlocksAndNextPlaysOn()
+        public void WinGivesStarsSavesThemUnlocksAndNextPlaysOn()
         {
             Enter(1);
             PaintPath(1);
@@ -77,7 +77,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M1d_EmptyMeterFailsAndTheAdOrQRevives()
+        public void EmptyMeterFailsAndTheAdOrQRevives()
         {
             Enter(1);
             Run("swipe right", "swipe right", "swipe left", "swipe right", "swipe left", "wait 0.1");
@@ -103,7 +103,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M1e_LevelPickerShowsLocksStarsAndTheCurrentLevel()
+        public void LevelPickerShowsLocksStarsAndTheCurrentLevel()
         {
             PlayerPrefs.SetInt("M1_Level1_Star", 2);
             PlayerPrefs.SetInt("M1_Level", 2);
@@ -124,7 +124,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M1f_SettingsPanelAndHome()
+        public void SettingsPanelAndHome()
         {
             Enter(1);
             Run("click EventCenter.SettingsPressed");

@@ -51,7 +51,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M2a_EntryAtTheSavedLevelWithItsHouse()
+        public void EntryAtTheSavedLevelWithItsHouse()
         {
             PlayerPrefs.SetInt("M2_Level", 5);
             Run("click GameSettings.Mode2Btn");
@@ -63,7 +63,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M2b_DragAimsAndSpraysBlotsOffAndACleanFaceTurnsTheHouse()
+        public void DragAimsAndSpraysBlotsOffAndACleanFaceTurnsTheHouse()
         {
             Enter(1);
             Assert.True(Camera.main.transform.position == new Vector3(0, 7.2f, -25) || Vector3.Distance(Camera.main.transform.position, new Vector3(0, 7.2f, -25)) < 0.3f);
@@ -83,7 +83,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M2c_WinGivesStarsUnlocksAndNextPlaysOn()
+        public void WinGivesStarsUnlocksAndNextPlaysOn()
         {
             Enter(1);
             CleanHouse();
@@ -98,7 +98,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M2d_EmptyTankAndTheElectricityBoxFailAndTheAdOrWRevives()
+        public void EmptyTankAndTheElectricityBoxFailAndTheAdOrWRevives()
         {
             Enter(1);
             Run("press 540 960", "move 540 1800", "wait 99");
@@ -129,7 +129,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M2e_LevelPickerSettingsBackKeyAndHome()
+        public void LevelPickerSettingsBackKeyAndHome()
         {
             Enter(2);
             Run("click M2_GameManager.LevelSelectBtn");
@@ -151,7 +151,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M2f_RRampsTheWaterSpeed()
+        public void RRampsTheWaterSpeed()
         {
             Run("click GameSettings.Mode2Btn", "key R");
             Assert.True(Manager.waterParticle.main.startSpeed.constant < 5);

@@ -13,7 +13,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M3a_EntryAtTheSavedLevelWithItsMenu()
+        public void EntryAtTheSavedLevelWithItsMenu()
         {
             PlayerPrefs.SetInt("M3_Level", 4);
             Run("click GameSettings.Mode3Btn");
@@ -24,7 +24,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M3b_ColourRoundDrainsWarnsFailsAndRevives()
+        public void ColourRoundDrainsWarnsFailsAndRevives()
         {
             Run("click GameSettings.Mode3Btn", "click M3_GameManager.GameStart", "wait 1", "press 540 960", "move 560 1000", "wait 13");
             Image fill = Manager.waterSlider.transform.GetChild(0).GetComponent<Image>();
@@ -79,7 +79,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P1_DrawLinePaintsEscapeRestoresAndQPrintsTheUnpaintedShare()
+        public void DrawLinePaintsEscapeRestoresAndQPrintsTheUnpaintedShare()
         {
             Run("load Paint", "press 540 960", "release");
             Assert.Equal(16, System.Array.FindAll(Pixels(), c => c == Color.black).Length);
@@ -90,7 +90,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P2_DrawLine1RestoresWhiteWhenDisabled()
+        public void DrawLine1RestoresWhiteWhenDisabled()
         {
             Run("load Paint", "press 540 1000", "move 600 1000 3", "release");
             Assert.Contains(Color.black, Pixels());

@@ -8,7 +8,7 @@ namespace Tests
     public class OtherTests : GameTest
     {
         [Fact]
-        public void O1_UILevelShowsItsNumberAndStateColour()
+        public void UILevelShowsItsNumberAndStateColour()
         {
             GameObject go = new GameObject("level");
             UILevel level = go.AddComponent<UILevel>();
@@ -32,7 +32,7 @@ namespace Tests
         }
 
         [Fact]
-        public void O2_DelayToInvokeDoRunsTheActionAfterItsDelay()
+        public void DelayToInvokeDoRunsTheActionAfterItsDelay()
         {
             int runs = 0;
             Com_Audio.Instance.StartCoroutine(Yu_Util.DelayToInvokeDo(() => runs++, 0.5f));
